@@ -1,0 +1,44 @@
+using System;
+using System.Windows.Forms;
+
+
+namespace RenviLin
+{
+	public partial class formMain : Form
+	{
+		class_dgv_base dgv_base = new class_dgv_base();
+		class_dgv_port dgv_port = new class_dgv_port();
+		class_dgv_device dgv_device = new class_dgv_device();
+
+		public formMain()
+		{
+			InitializeComponent();
+
+			dgv_base.fm = this;
+			dgv_port.fm = this;
+			dgv_device.fm = this;
+			dgv_base.dgv_setup(dgvBase);
+			dgv_port.dgv_setup(dgvPort);
+			dgv_device.dgv_setup(dgvDevice);
+
+			disp_comm_def(new class_comm_def());		// 初期値を表示
+		}
+		// **********************************************************************
+		// ログ欄に1行追加し、最新行を表示する
+		// **********************************************************************
+		public void out_log(string msg)
+		{
+			lstLog.Items.Add(msg);
+			lstLog.TopIndex = lstLog.Items.Count - 1;
+		}
+		// **********************************************************************
+		// 通信設定情報を3つのdgvに表示する
+		// **********************************************************************
+		private void disp_comm_def(class_comm_def comm_def)
+		{
+			dgv_base.disp_info(dgvBase, comm_def);
+			dgv_port.disp_info(dgvPort, comm_def);
+			dgv_device.disp_info(dgvDevice, comm_def);
+		}
+	}
+}
