@@ -56,6 +56,7 @@ namespace RenviLin
 			this.btnBrowse.TabIndex = 1;
 			this.btnBrowse.Text = "参照...";
 			this.btnBrowse.UseVisualStyleBackColor = true;
+			this.btnBrowse.Click += new System.EventHandler(this.btnBrowse_Click);
 			// 
 			// btnRead
 			// 
@@ -65,6 +66,7 @@ namespace RenviLin
 			this.btnRead.TabIndex = 2;
 			this.btnRead.Text = "読込";
 			this.btnRead.UseVisualStyleBackColor = true;
+			this.btnRead.Click += new System.EventHandler(this.btnRead_Click);
 			// 
 			// btnSave
 			// 

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Windows.Forms;
 
 
@@ -39,6 +40,42 @@ namespace RenviLin
 			dgv_base.disp_info(dgvBase, comm_def);
 			dgv_port.disp_info(dgvPort, comm_def);
 			dgv_device.disp_info(dgvDevice, comm_def);
+		}
+		// **********************************************************************
+		// ダイアログでファイル名を選ぶ。ｷｬﾝｾﾙなら元のファイル名を戻す
+		// **********************************************************************
+		private string select_file(string fname, string title, string filter)
+		{
+			string dir = "";
+			if (fname.Trim() != "")
+			{
+				dir = Path.GetDirectoryName(fname);
+			}
+			string fn = class_dialog.open_dlg(fname, dir, title, filter);
+			return (fn == "" ? fname : fn);
+		}
+		// **********************************************************************
+		// 定義ﾌｧｲﾙ名の参照
+		// **********************************************************************
+		private void btnBrowse_Click(object sender, EventArgs e)
+		{
+			txtFileName.Text = select_file(txtFileName.Text, "定義ﾌｧｲﾙを開く",
+				"定義ﾌｧｲﾙ(*.cfg;*.ini)|*.cfg;*.ini|全てのﾌｧｲﾙ(*.*)|*.*");
+		}
+		// **********************************************************************
+		// 定義ﾌｧｲﾙ読み込み ﾌｧｲﾙが無ければ表示はそのまま
+		// **********************************************************************
+		private void btnRead_Click(object sender, EventArgs e)
+		{
+			string fname = txtFileName.Text.Trim();
+			class_comm_def comm_def = new class_comm_def();
+			class_comm_file comm_file = new class_comm_file();
+			comm_file.fm = this;
+			if (comm_file.read_comm_def(fname, comm_def) < 0 && !File.Exists(fname))
+			{
+				return;
+			}
+			disp_comm_def(comm_def);
 		}
 	}
 }

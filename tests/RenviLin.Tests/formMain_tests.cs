@@ -106,5 +106,53 @@ namespace RenviLin.Tests
 			Assert.Equal("63", cell("dgvDevice", 0, 63));
 			Assert.Empty(log());
 		}
+
+		[Fact]
+		public void read_fills_the_three_grids()
+		{
+			click("btnRead", write("comm.cfg", DEF_TEXT));
+
+			Assert.Empty(log());
+			Assert.Equal("x100000", cell("dgvBase", 3, 0));
+			Assert.Equal("/tmp/hsms/comm.log", cell("dgvBase", 3, 2));
+			Assert.Equal("YYYY/MM/DD HH:NN:SS", cell("dgvBase", 3, 6));
+			Assert.Equal("9000", cell("dgvBase", 3, 7));
+			string[] port0 = { "0", "HSMS", "ACTIVE", "5000", "127.0.0.1", "45", "10", "5", "10", "5.5", "60", "", "1", "" };
+			for (int c = 0; c < port0.Length; c++)
+			{
+				Assert.Equal(port0[c], cell("dgvPort", c, 0));
+			}
+			Assert.Equal("", cell("dgvPort", 1, 1));
+			Assert.Equal("PASSIVE", cell("dgvPort", 2, 2));
+			Assert.Equal("x5000", cell("dgvDevice", 1, 0));
+			Assert.Equal("xA", cell("dgvDevice", 1, 3));
+			Assert.Equal("2", cell("dgvDevice", 2, 3));
+		}
+
+		[Fact]
+		public void read_names_each_bad_line_and_keeps_the_grids_for_a_missing_file()
+		{
+			string bad = DEF_TEXT.Replace("LOG_MODE         = DAILY", "LOG_MODE = 3")
+				.Replace("IP               = 127.0.0.1", "IP = 300.1.1.1")
+				.Replace("MON_PORT         = 9000", "MON_PORT = 9000\n    UNKNOWN_KEY = 1");
+			string fname = write("bad.cfg", bad);
+
+			click("btnRead", fname);
+			click("btnRead", fname);		// 読み直しても行番号は1から
+
+			string[] err = log();
+			Assert.Equal(6, err.Length);
+			Assert.Equal(2, err.Count(s => s.StartsWith("6行目がｴﾗｰです。 ") && s.Contains("LOG_MODE = 3")));
+			Assert.Equal(2, err.Count(s => s.StartsWith("11行目がｴﾗｰです。 ") && s.Contains("UNKNOWN_KEY")));
+			Assert.Equal(2, err.Count(s => s.StartsWith("18行目がｴﾗｰです。 ") && s.Contains("300.1.1.1")));
+			Assert.Equal("DAILY", cell("dgvBase", 3, 3));		// 既定値のまま
+			Assert.Equal("", cell("dgvPort", 4, 0));
+			Assert.Equal("5000", cell("dgvPort", 3, 0));
+
+			click("btnRead", Path.Combine(dir, "none.cfg"));
+			Assert.EndsWith("none.cfg ﾌｧｲﾙが見つかりません", log().Last());
+			Assert.Equal("5000", cell("dgvPort", 3, 0));
+			Assert.Equal("xA", cell("dgvDevice", 1, 3));
+		}
 	}
 }
