@@ -76,6 +76,7 @@ namespace RenviLin
 			this.btnSave.TabIndex = 3;
 			this.btnSave.Text = "保存";
 			this.btnSave.UseVisualStyleBackColor = true;
+			this.btnSave.Click += new System.EventHandler(this.btnSave_Click);
 			// 
 			// dgvBase
 			// 

@@ -77,5 +77,28 @@ namespace RenviLin
 			}
 			disp_comm_def(comm_def);
 		}
+		// **********************************************************************
+		// 設定値をチェックして定義ﾌｧｲﾙに保存
+		// **********************************************************************
+		private void btnSave_Click(object sender, EventArgs e)
+		{
+			string fname = txtFileName.Text.Trim();
+			if (fname == "")
+			{
+				out_log("! 保存するﾌｧｲﾙ名を指定してください。");
+				return;
+			}
+			int ret = dgv_base.check_base_data(dgvBase);
+			ret |= dgv_port.check_port_data(dgvPort);
+			ret |= dgv_device.check_device_data(dgvDevice, dgvPort);
+			if (ret < 0)
+			{
+				out_log("! 設定値にｴﾗｰがあるため " + fname + " は保存しませんでした。");
+				return;
+			}
+			class_comm_file comm_file = new class_comm_file();
+			comm_file.fm = this;
+			comm_file.save_comm_file(dgvBase, dgvPort, dgvDevice, fname);
+		}
 	}
 }

@@ -154,5 +154,47 @@ namespace RenviLin.Tests
 			Assert.Equal("5000", cell("dgvPort", 3, 0));
 			Assert.Equal("xA", cell("dgvDevice", 1, 3));
 		}
+
+		[Fact]
+		public void saved_grids_read_back_with_the_change()
+		{
+			string org = write("comm.cfg", DEF_TEXT);
+			string copy = Path.Combine(dir, "copy.cfg");
+			click("btnRead", org);
+			dgv("dgvPort")[3, 2].Value = "6000";
+			click("btnSave", copy);
+			click("btnSave", copy);
+
+			click("btnRead", org);
+			Assert.Equal("5001", cell("dgvPort", 3, 2));
+			click("btnRead", copy);
+			Assert.Equal("6000", cell("dgvPort", 3, 2));
+			Assert.Equal("5.5", cell("dgvPort", 9, 0));
+			Assert.Equal("x5000", cell("dgvDevice", 1, 0));
+			Assert.Equal("/tmp/hsms/comm.log", cell("dgvBase", 3, 2));
+			Assert.Equal("----- " + copy + " を保存しました。", log().Last());
+			Assert.Equal(File.ReadAllText(copy), File.ReadAllText(Path.Combine(dir, "copy.bak")));
+		}
+
+		[Fact]
+		public void save_refuses_bad_grids_naming_each_mistake()
+		{
+			string copy = Path.Combine(dir, "copy.cfg");
+			click("btnRead", write("comm.cfg", DEF_TEXT));
+			dgv("dgvBase")[3, 2].Value = "";			// LOG_FILE
+			dgv("dgvPort")[4, 0].Value = "";			// ACTIVE の IP
+			dgv("dgvDevice")[2, 3].Value = "5";		// 未定義のﾎﾟｰﾄ
+			click("btnSave", copy);
+
+			string[] err = log();
+			Assert.Contains(err, s => s.StartsWith("! ｺﾏﾝﾄﾞ LOG_FILE = "));
+			Assert.Contains(err, s => s.StartsWith("! port-0 IP(d.d.d.d)  - 値を入力してください。"));
+			Assert.Contains(err, s => s.StartsWith("! device-3 ﾘﾝｸ･ﾎﾟｰﾄ 5 - "));
+			Assert.False(File.Exists(copy));
+
+			click("btnSave", "");
+			Assert.Equal(err.Length + 1, log().Length);
+			Assert.Empty(Directory.GetFiles(dir, "copy*"));
+		}
 	}
 }
