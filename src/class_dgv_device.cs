@@ -176,7 +176,7 @@ namespace RenviLin
         /************************************************************/
         private void out_data_err(DataGridView dgv, int clm, int row, string msg)
         {
-            fm.out_log("! device-" + dgv[clm, row].Value.ToString() + 
+            fm.out_log("! device-" + dgv[CLM_DEVICE, row].Value.ToString() + 
                     " " + header[clm] + " " + dgv[clm, row].Value.ToString() + " - " + msg);
         }
     }
