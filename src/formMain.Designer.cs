@@ -86,6 +86,7 @@ namespace RenviLin
 			this.dgvBase.RowHeadersVisible = false;
 			this.dgvBase.Size = new System.Drawing.Size(884, 167);
 			this.dgvBase.TabIndex = 4;
+			this.dgvBase.CellDoubleClick += new System.Windows.Forms.DataGridViewCellEventHandler(this.dgvBase_CellDoubleClick);
 			// 
 			// dgvPort
 			// 

@@ -100,5 +100,19 @@ namespace RenviLin
 			comm_file.fm = this;
 			comm_file.save_comm_file(dgvBase, dgvPort, dgvDevice, fname);
 		}
+		// **********************************************************************
+		// LOG_FILE の設定値をダブルクリックしたらダイアログで選ぶ
+		// **********************************************************************
+		private void dgvBase_CellDoubleClick(object sender, DataGridViewCellEventArgs e)
+		{
+			if (e.ColumnIndex != class_dgv_base.CLM_VAL || e.RowIndex != class_dgv_base.ROW_LOG_FILE)
+			{
+				return;
+			}
+			dgvBase.EndEdit();
+			DataGridViewCell cell = dgvBase[e.ColumnIndex, e.RowIndex];
+			cell.Value = select_file(cell.Value.ToString(), "ﾛｸﾞﾌｧｲﾙ名",
+				"ﾛｸﾞﾌｧｲﾙ(*.log)|*.log|全てのﾌｧｲﾙ(*.*)|*.*");
+		}
 	}
 }
