@@ -142,7 +142,7 @@ namespace RenviLin
         /************************************************************/
         private int get_num_value(string str, ref int data )
         {
-            if (!class_lib.check_num_string(str))
+            if (!class_lib.check_int_string(str))
             {
                 fm.out_log(count.ToString() + "行目が数値ｴﾗｰです。 " + str_org);
                 class_lib.err_beep();
@@ -686,7 +686,7 @@ namespace RenviLin
                 else if (wk_cmd == "DVID")
                 {
                     wk_str = wk_str.ToUpper();
-                    string str_work = wk_str.Substring(0, 1).ToUpper();
+                    string str_work = wk_str.Length > 0 ? wk_str.Substring(0, 1).ToUpper() : "";
                     if (str_work == "X")
                     {
                         str_work = wk_str.Replace("X", "0");    // x -> 0 Hexadecimal

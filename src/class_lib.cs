@@ -32,12 +32,20 @@ namespace RenviLin
 
             return Double.TryParse(str, out v);
         }
+        //整数チェック Convert.ToInt32 で変換できるか
+        public static bool check_int_string(string str)
+        {
+            int v;
+
+            return Int32.TryParse(str, out v);
+        }
 
         static String[] hex_ch = { "A", "B", "C", "D", "E", "F" };
         //16進チェック
         public static bool check_hex_string(string str)
         {
             str = str.ToUpper();
+            if (str.TrimStart('0').Length > 8) return false;     // int に入らない
 
             string ch = "";
             bool isAlpha = false ;
@@ -80,7 +88,7 @@ namespace RenviLin
             }
             else
             {
-                return check_num_string(str);
+                return check_int_string(str);
             }
         }
 
@@ -113,7 +121,7 @@ namespace RenviLin
         //数値取得
         public static int get_num_value(string str, ref int data)
         {
-            if (check_num_string(str))
+            if (check_int_string(str))
             {		// 数値	
                 data = Convert.ToInt32(str);      //#### to_int
                 return 0;
@@ -196,7 +204,10 @@ namespace RenviLin
             IntPtr ptr = Marshal.AllocCoTaskMem((unicodeBytes.Length) + 2);
 
             Marshal.Copy(shiftjisBytes, 0, ptr, shiftjisBytes.Length);
-            Marshal.Copy(ptr, shiftjisChar, 0, shiftjisBytes.Length);
+            for (int i = 0; i < shiftjisBytes.Length; i++)
+            {
+                shiftjisChar[i] = (char)Marshal.ReadByte(ptr, i);    // 1ﾊﾞｲﾄを1文字に
+            }
             
             for (int i = 0; i < shiftjisBytes.Length; i++)
             {
@@ -231,6 +242,7 @@ namespace RenviLin
             if (str == "")
             {
                 ptr = Marshal.AllocCoTaskMem(2);
+                Marshal.WriteInt16(ptr, 0);
             }
             else
             {

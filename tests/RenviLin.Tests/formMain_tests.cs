@@ -134,14 +134,20 @@ namespace RenviLin.Tests
 		{
 			string bad = DEF_TEXT.Replace("LOG_MODE         = DAILY", "LOG_MODE = 3")
 				.Replace("IP               = 127.0.0.1", "IP = 300.1.1.1")
-				.Replace("MON_PORT         = 9000", "MON_PORT = 9000\n    UNKNOWN_KEY = 1");
+				.Replace("MON_PORT         = 9000", "MON_PORT = 9000\n    UNKNOWN_KEY = 1")
+				.Replace("x100000", "x100000000")				// int に入らない16進
+				.Replace("LINKTEST         = 60", "LINKTEST = 60.5")	// 整数でない
+				.Replace("DVID             = x5000", "DVID");		// 値なし
 			string fname = write("bad.cfg", bad);
 
 			click("btnRead", fname);
 			click("btnRead", fname);		// 読み直しても行番号は1から
 
 			string[] err = log();
-			Assert.Equal(6, err.Length);
+			Assert.Equal(14, err.Length);
+			Assert.Equal(2, err.Count(s => s.StartsWith("3行目がｴﾗｰです。 ")));
+			Assert.Equal(2, err.Count(s => s.StartsWith("24行目が数値ｴﾗｰです。 ")));
+			Assert.Equal(4, err.Count(s => s.StartsWith("41行目が")));
 			Assert.Equal(2, err.Count(s => s.StartsWith("6行目がｴﾗｰです。 ") && s.Contains("LOG_MODE = 3")));
 			Assert.Equal(2, err.Count(s => s.StartsWith("11行目がｴﾗｰです。 ") && s.Contains("UNKNOWN_KEY")));
 			Assert.Equal(2, err.Count(s => s.StartsWith("18行目がｴﾗｰです。 ") && s.Contains("300.1.1.1")));
