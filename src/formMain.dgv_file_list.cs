@@ -211,6 +211,7 @@ namespace RenviLin
 						if (class_lib.check_num_hex_string(wstr) == false)
 						{
 							out_data_err(dgv, CLM_TCP_PORT, i, "数値表現(10進、16進) が間違っています。");
+							n = -1;
 						}
 						else
 						{
@@ -218,6 +219,7 @@ namespace RenviLin
 							if (tcp_port < 1024 || tcp_port > 65535)
 							{
 								out_data_err(dgv, CLM_TCP_PORT, i, "値が適当ではありません。( 1024～65535 )");
+								n = -1;
 							}
 						}
 					}
@@ -293,7 +295,7 @@ namespace RenviLin
                         dgv[CLM_LINK, i].Value = "0";
                         out_data_err(dgv, CLM_LINK, i, "ﾀｲﾏｰ値を 0 にします。");
                     }
-                    if (class_lib.check_num_string(wstr) == false)
+                    if (class_lib.check_int_string(wstr) == false)
                     {
                         out_data_err(dgv, CLM_LINK, i, "ﾀｲﾏｰ値が間違っています。");
                         n = -1;

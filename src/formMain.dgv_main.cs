@@ -137,6 +137,7 @@ namespace RenviLin
 				if (class_lib.check_num_hex_string(wstr) == false)
 				{
 					out_data_err(dgv, ROW_MAX_MSG, "数値表現(10進、16進) が間違っています。");
+					ret = -1;
 				}
 				else
 				{
@@ -144,6 +145,7 @@ namespace RenviLin
 					if (number < 1000)
 					{
 						out_data_err(dgv, ROW_MAX_MSG, "値が適当ではありません。( 1000以上 )");
+						ret = -1;
 					}
 				}
 			}
@@ -180,6 +182,7 @@ namespace RenviLin
 				if (class_lib.check_num_hex_string(wstr) == false)
 				{
 					out_data_err(dgv, ROW_LOG_LINE, "数値表現(10進、16進) が間違っています。");
+					ret = -1;
 				}
 				else
 				{
@@ -187,6 +190,7 @@ namespace RenviLin
 					if (number < 1000)
 					{
 						out_data_err(dgv, ROW_LOG_LINE, "値が適当ではありません。( 1000以上 )");
+						ret = -1;
                     }
 
 				}
@@ -203,6 +207,7 @@ namespace RenviLin
                 if (class_lib.check_num_hex_string(wstr) == false)
                 {
                     out_data_err(dgv, ROW_LOG_LIFE, "数値表現(10進、16進) が間違っています。");
+                    ret = -1;
                 }
                 else
                 {
@@ -210,6 +215,7 @@ namespace RenviLin
                     if (number < 1 || number > 24)
                     {
                         out_data_err(dgv, ROW_LOG_LIFE, "値が適当ではありません。( 1～24 )");
+                        ret = -1;
                     }
 
                 }
@@ -226,6 +232,7 @@ namespace RenviLin
 				if (class_lib.check_num_hex_string(wstr) == false)
 				{
 					out_data_err(dgv, ROW_MON_PORT, "数値表現(10進、16進) が間違っています。");
+					ret = -1;
 				}
 				else
 				{
@@ -233,6 +240,7 @@ namespace RenviLin
 					if (number < 1024 || number > 65535)
 					{
 						out_data_err(dgv, ROW_MON_PORT, "値が適当ではありません。( 1024～65535 )");
+						ret = -1;
 					}
 				}
 			}

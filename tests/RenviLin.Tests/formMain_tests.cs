@@ -201,6 +201,19 @@ namespace RenviLin.Tests
 			click("btnSave", "");
 			Assert.Equal(err.Length + 1, log().Length);
 			Assert.Empty(Directory.GetFiles(dir, "copy*"));
+
+			// 1つだけの誤りでも保存しない
+			var one = new[] { ("dgvBase", 3, 0, "500"), ("dgvBase", 3, 0, "1.5"), ("dgvBase", 3, 4, "10"),
+				("dgvBase", 3, 4, "1.5"), ("dgvBase", 3, 5, "30"), ("dgvBase", 3, 5, "1.5"), ("dgvBase", 3, 7, "80"),
+				("dgvBase", 3, 7, "1.5"), ("dgvPort", 3, 0, "abc"), ("dgvPort", 3, 0, "80"), ("dgvPort", 4, 0, "1e2.0.0.1"),
+				("dgvPort", 10, 0, "10.5"), ("dgvDevice", 1, 0, "1.5") };
+			foreach (var (grid, c, r, v) in one)
+			{
+				click("btnRead", Path.Combine(dir, "comm.cfg"));
+				dgv(grid)[c, r].Value = v;
+				click("btnSave", copy);
+				Assert.False(File.Exists(copy), grid + " " + v);
+			}
 		}
 	}
 }
