@@ -204,13 +204,10 @@ namespace RenviLin
             IntPtr ptr = Marshal.AllocCoTaskMem((unicodeBytes.Length) + 2);
 
             Marshal.Copy(shiftjisBytes, 0, ptr, shiftjisBytes.Length);
-            for (int i = 0; i < shiftjisBytes.Length; i++)
-            {
-                shiftjisChar[i] = (char)Marshal.ReadByte(ptr, i);    // 1ﾊﾞｲﾄを1文字に
-            }
             
             for (int i = 0; i < shiftjisBytes.Length; i++)
             {
+                shiftjisChar[i] = (char)Marshal.ReadByte(ptr, i);    // 1ﾊﾞｲﾄを1文字に
                 strmW.Write(shiftjisChar[i]);
             }
             char[] addp = { '\r', '\r' };
