@@ -39,7 +39,7 @@ namespace RenviLin
             class_dgv.dgv_init(dgv,
                  N_CLM,       // colum count
                  row_count,   // row count
-                 18,          // height
+                 class_dgv.ROW_HEIGHT, // height
                  cl_header);  // header color
 
             class_dgv.setup_dgv_list(dgv, N_CLM,       // colum count
@@ -52,14 +52,14 @@ namespace RenviLin
             // Address の設定
             for (int i = 0; i < N_ROW; i++)
             {
-                dgv[0, i].Value = i.ToString();
-                dgv[0, i].ReadOnly = true;
+                dgv[CLM_DEVICE, i].Value = i.ToString();
+                dgv[CLM_DEVICE, i].ReadOnly = true;
             }
 
             // データグリッド幅調整
-            class_dgv.calc_dgv_width(null, dgv, N_CLM, clm_size, row_count, 36);
+            class_dgv.calc_dgv_width(null, dgv, N_CLM, clm_size, row_count, class_dgv.ROW_LIMIT);
             // データグリッド高調整
-            class_dgv.calc_dgv_height(null, dgv, 18, row_count, 36);
+            class_dgv.calc_dgv_height(null, dgv, class_dgv.ROW_HEIGHT, row_count, class_dgv.ROW_LIMIT);
 
             dgv.Height = 200;
             return;
@@ -72,8 +72,8 @@ namespace RenviLin
         {
             for (int i = 0; i < N_ROW; i++)
             {
-                dgv[1, i].Value = "";
-                dgv[2, i].Value = "";
+                dgv[CLM_DVID, i].Value = "";
+                dgv[CLM_PORT, i].Value = "";
             }
         }
 
@@ -89,8 +89,8 @@ namespace RenviLin
             {
                 if (comm_class.device_def_flag[i] != -1)
                 {
-                    dgv[1, i].Value = "x" + comm_class.device_list[i].dvid.ToString("X");
-                    dgv[2, i].Value = comm_class.device_list[i].port_no.ToString();
+                    dgv[CLM_DVID, i].Value = "x" + comm_class.device_list[i].dvid.ToString("X");
+                    dgv[CLM_PORT, i].Value = comm_class.device_list[i].port_no.ToString();
                 }
             }
         }
@@ -111,13 +111,13 @@ namespace RenviLin
             for (int i = 0; i < N_ROW; i++)
             {
                 clm_err = 0;
-                wk_str = dgv[1, i].Value.ToString().ToUpper().Trim();
+                wk_str = dgv[CLM_DVID, i].Value.ToString().ToUpper().Trim();
                 if (wk_str != "")
                 {
                     // DVID
                     if (!class_lib.check_num_hex_string(wk_str))
                     {
-                        out_data_err(dgv, 1, i, "数値表現(10進、16進) が間違っています。");
+                        out_data_err(dgv, CLM_DVID, i, "数値表現(10進、16進) が間違っています。");
                         clm_err = -1;
                     }
                     else
@@ -125,20 +125,20 @@ namespace RenviLin
                         data = class_lib.str_to_int(wk_str);
                         if (data < 0 || data >= 0xfffe)
                         {
-                            out_data_err(dgv, 1, i, "値が適当ではありません。( 0 - 0xfffe )");
+                            out_data_err(dgv, CLM_DVID, i, "値が適当ではありません。( 0 - 0xfffe )");
                             clm_err = -1;
                         }
                     }
 
-                    wk_str = dgv[2, i].Value.ToString().ToUpper().Trim();
+                    wk_str = dgv[CLM_PORT, i].Value.ToString().ToUpper().Trim();
                     if (wk_str == "")
                     {
-                        out_data_err(dgv, 2, i, "ﾘﾝｸﾎﾟｰﾄを設定してください。");
+                        out_data_err(dgv, CLM_PORT, i, "ﾘﾝｸﾎﾟｰﾄを設定してください。");
                         clm_err = -1;
                     }
                     else if (!class_lib.check_num_hex_string(wk_str))
                     {
-                        out_data_err(dgv, 2, i, "数値表現(10進、16進) が間違っています。");
+                        out_data_err(dgv, CLM_PORT, i, "数値表現(10進、16進) が間違っています。");
                         clm_err = -1;
                     }
                     else
@@ -146,7 +146,7 @@ namespace RenviLin
                         data = class_lib.str_to_int(wk_str);
                         if (data < 0 || data >= N_ROW)
                         {
-                            out_data_err(dgv, 2, i, "ﾘﾝｸﾎﾟｰﾄの値が間違っています。(0-63)");
+                            out_data_err(dgv, CLM_PORT, i, "ﾘﾝｸﾎﾟｰﾄの値が間違っています。(0-63)");
                             clm_err = -1;
                         }
                         else
@@ -154,7 +154,7 @@ namespace RenviLin
                             wk_str = dgvPort[1, data].Value.ToString().Trim();
                             if (wk_str == "")
                             {
-                                out_data_err(dgv, 2, i, "指定されたﾎﾟｰﾄが定義されていません。");
+                                out_data_err(dgv, CLM_PORT, i, "指定されたﾎﾟｰﾄが定義されていません。");
                                 clm_err = -1;
                             }
                         }

@@ -72,17 +72,17 @@ namespace RenviLin
 		public void dgv_setup(DataGridView dgv)
 		{
 			row_count = N_ROW;				//行数
-			class_dgv.dgv_init(dgv, N_CLM, row_count, 18, cl_header);
+			class_dgv.dgv_init(dgv, N_CLM, row_count, class_dgv.ROW_HEIGHT, cl_header);
 			class_dgv.setup_dgv_list(dgv, N_CLM, clm_size, header, alig, cl_number, cl_item);
 
 			for (int i = 0; i < N_ROW; i++)
 			{
-				dgv[0, i].Value = i.ToString();
-				dgv[0, i].ReadOnly = true;
+				dgv[CLM_PORT, i].Value = i.ToString();
+				dgv[CLM_PORT, i].ReadOnly = true;
 			}
 
-			class_dgv.calc_dgv_width(null, dgv, N_CLM, clm_size, row_count, 36);
-			class_dgv.calc_dgv_height(null, dgv, 18, row_count, 36);
+			class_dgv.calc_dgv_width(null, dgv, N_CLM, clm_size, row_count, class_dgv.ROW_LIMIT);
+			class_dgv.calc_dgv_height(null, dgv, class_dgv.ROW_HEIGHT, row_count, class_dgv.ROW_LIMIT);
 			dgv.Height = 200;
 		}
 		// **********************************************************************
