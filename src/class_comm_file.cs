@@ -161,8 +161,7 @@ namespace RenviLin
         private int ck_ip_data(string para)
         {
             int data = 0;
-            string wk_str = para;
-            string[] str_list = wk_str.Split('.');
+            string[] str_list = para.Split('.');
 
             if (str_list.Length != 4)
             {
@@ -284,9 +283,7 @@ namespace RenviLin
                 // ﾛｸﾞﾓｰﾄﾞ
                 else if (wk_cmd == "LOG_MODE")
                 {
-                    string str_work;
-                    str_work = wk_str;
-                    str_work = wk_str.ToUpper();
+                    string str_work = wk_str.ToUpper();
                     if (str_work == "0" ||
                         str_work == "1" ||
                         str_work == "2" ||
@@ -799,8 +796,7 @@ namespace RenviLin
             strmW.WriteLine("#------------------------------------------------");
 
             strmW.WriteLine("START PRILAVEL");
-            wk_str = "    MAX_MSG_SIZE     = " + dgv[CLM_VAL, ROW_MAX_MSG].Value.ToString();
-            strmW.WriteLine(wk_str);
+            strmW.WriteLine("    MAX_MSG_SIZE     = " + dgv[CLM_VAL, ROW_MAX_MSG].Value.ToString());
             strmW.WriteLine("    MAX_TRANSACTION  = " + dgv[CLM_VAL, ROW_MAX_TRANS].Value.ToString());
             strmW.WriteLine("    LOG_FILE         = " + dgv[CLM_VAL, ROW_LOG_FILE].Value.ToString());
             strmW.WriteLine("    LOG_MODE         = " + dgv[CLM_VAL, ROW_LOG_MODE].Value.ToString());

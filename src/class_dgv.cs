@@ -146,7 +146,7 @@ namespace RenviLin
 		public static int calc_dgv_width(Form form, DataGridView dgv, int n_clm, int[] clm_size, int r_count, int v_count)
 		{
 			int sum = 0;
-			for (int i = (sum = 0); i < n_clm; i++)
+			for (int i = 0; i < n_clm; i++)
 			{
 				sum += clm_size[i] * 8;
 			}

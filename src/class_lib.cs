@@ -4,7 +4,6 @@ using System.IO;
 
 //****************** STD include *******************************
 using System.Runtime.InteropServices;		//using DllImport
-using System.Text;
 using System.Data;
 using System.Threading;
 
@@ -96,8 +95,7 @@ namespace RenviLin
         public static int ck_ip_data(string para)
         {
             int set_data = 0;
-            string work = para;
-            string[] ip_node = work.Split('.');
+            string[] ip_node = para.Split('.');
             if(ip_node.Length != 4 )
             {
                 return(-1);
@@ -182,8 +180,6 @@ namespace RenviLin
             //SHIFT-JIS文字列に変換し戻す
             char[] shiftjisChar = new char[shiftjis.GetCharCount(shiftjisBytes, 0, shiftjisBytes.Length)];
             shiftjis.GetChars(shiftjisBytes, 0, shiftjisBytes.Length, shiftjisChar, 0);
-
-            new string(shiftjisChar);
 
             return new string(shiftjisChar);
         }
