@@ -669,7 +669,7 @@ namespace RenviLin
                 {
                     if (get_num_value(wk_str, ref data) >= 0)
                     {
-                        if (!(data < 0 || data >= class_comm_def.MAX_DEVICE))
+                        if (!(data < 0 || data >= class_comm_def.MAX_PORT))
                         {
                             Port = data;
                         }

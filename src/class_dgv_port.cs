@@ -247,25 +247,25 @@ namespace RenviLin
                         out_data_err(dgv, CLM_IP, i, "IPの設定は必要ありません。");
                     }
 
-                    int tx_clm = 0;
+                    int tx_no = 0;
                     int tx_err = -1;
-                    tx_clm = 3;					// T3
+                    tx_no = 3;					// T3
                     if (dgv[CLM_T3, i].Value != null &&
                         check_tx_value(dgv, dgv[CLM_T3, i].Value.ToString().ToUpper().Trim(), CLM_T3, i) >= 0)
                     {
-                        tx_clm = 5;					// T5
+                        tx_no = 5;					// T5
                         if (dgv[CLM_T5, i].Value != null &&
                             check_tx_value(dgv, dgv[CLM_T5, i].Value.ToString().ToUpper().Trim(), CLM_T5, i) >= 0)
                         {
-                            tx_clm = 6;					// T6
+                            tx_no = 6;					// T6
                             if (dgv[CLM_T6, i].Value != null &&
                                 check_tx_value(dgv, dgv[CLM_T6, i].Value.ToString().ToUpper().Trim(), CLM_T6, i) >= 0)
                             {
-                                tx_clm = 7;					// T7
+                                tx_no = 7;					// T7
                                 if (dgv[CLM_T7, i].Value != null &&
                                     check_tx_value(dgv, dgv[CLM_T7, i].Value.ToString().ToUpper().Trim(), CLM_T7, i) >= 0)
                                 {
-                                    tx_clm = 8;					// T8
+                                    tx_no = 8;					// T8
                                     if (dgv[CLM_T8, i].Value != null &&
                                         check_tx_value(dgv, dgv[CLM_T8, i].Value.ToString().ToUpper().Trim(), CLM_T8, i) >= 0)
                                     {
@@ -279,7 +279,7 @@ namespace RenviLin
                     if (tx_err < 0)
                     {
                         n = -1;
-                        fm.out_log("! T" + tx_clm.ToString() + " が未設定か間違っています。");
+                        fm.out_log("! T" + tx_no.ToString() + " が未設定か間違っています。");
                     }
 
                     if (dgv[CLM_LINK, i].Value == null)
